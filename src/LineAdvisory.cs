@@ -345,7 +345,7 @@ namespace SmartView.CustomLogic
                 if (screenTagExpr.Contains('.'))
                     exprs = screenTagExpr.Split('.');
 
-                string strTag = getScreenTag(exprs[0].Replace('#'.ToString(), ""))._Name.Split('/').Last();
+                string strTag = getScreenTag(exprs[0].Replace("#", ""))._Name.Split('/').Last();
                 if (exprs.Length > 1)
                 {
                     for (int i = 1; i < exprs.Length; i++)
